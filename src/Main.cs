@@ -18,10 +18,10 @@ namespace Resto.Front.Api.SOP597
         private readonly CompositeDisposable subscriptions = new CompositeDisposable();
 
         /// <summary>
-        /// One shared context instance; faulted tasks post their rethrow to it through
-        /// ExceptionExtension.
+        /// The host's main thread context, current when the host creates Main (a base one if it has
+        /// none); faulted tasks post their rethrow to it through ExceptionExtension.
         /// </summary>
-        internal static readonly SynchronizationContext MainSynchronizationContext = new SynchronizationContext();
+        internal static readonly SynchronizationContext MainSynchronizationContext = SynchronizationContext.Current ?? new SynchronizationContext();
 
         /// <summary> Constructor. </summary>
         public Main()

@@ -1,15 +1,34 @@
 using System;
+using System.Collections.Concurrent;
 using System.Globalization;
+using System.Threading;
+using System.Threading.Tasks;
+using Resto.Front.Api.SOP597.Extensions;
 using Resto.Front.Api.SOP597.Services;
 using Xunit;
 
 namespace Resto.Front.Api.SOP597.Tests
 {
-    /// <summary> The plugin as the host holds it, from the start to the stop. </summary>
+    /// <summary> The host's main thread context, as a Dispatcher's: it keeps what is posted to it. </summary>
+    internal sealed class HostContext : SynchronizationContext
+    {
+        internal readonly BlockingCollection<Action> Posted = new BlockingCollection<Action>();
+
+        public override void Post(SendOrPostCallback callback, object state) => Posted.Add(() => callback(state));
+    }
+
+    /// <summary> The plugin as the host holds it, from the start to the stop, created on the host's main thread. </summary>
     public sealed class PluginFixture
     {
         internal readonly FakeTerminal Terminal = FakeTerminal.Shared;
-        internal readonly Main Plugin = new Main();
+        internal readonly HostContext MainThread = new HostContext();
+        internal readonly Main Plugin;
+
+        public PluginFixture()
+        {
+            SynchronizationContext.SetSynchronizationContext(MainThread);
+            Plugin = new Main();
+        }
     }
 
     [TestCaseOrderer("Resto.Front.Api.SOP597.Tests.DeclarationOrderer", "Resto.Front.Api.SOP597.Tests")]
@@ -39,6 +58,16 @@ namespace Resto.Front.Api.SOP597.Tests
             _fixture.Terminal.UICulture = new CultureInfo("en-US");
             _fixture.Terminal.CultureChanged.OnNext(Tuple.Create<CultureInfo, CultureInfo>(null, null));
             Assert.Equal(new[] { "ru-RU", "en-US", "ru-RU", "en-US" }, CultureNames());
+        }
+
+        [Fact]
+        public void FaultedTask_IsRethrownOnTheHostsMainThread()
+        {
+            var failure = new InvalidOperationException("task failed");
+            Task.FromException(failure).RethrowExceptionToMainThread();
+
+            Assert.True(_fixture.MainThread.Posted.TryTake(out var rethrow, TimeSpan.FromSeconds(5)));
+            Assert.Same(failure, Assert.Throws<InvalidOperationException>(rethrow));
         }
 
         [Fact]
