@@ -23,7 +23,7 @@ namespace Resto.Front.Api.SOP597.Extensions
             // Added first, so disposing the composite also disposes the container.
             subscriptions.Add(DIContainer.Instance);
 
-            subscriptions.Add(notificationService.CurrentCultureChanged.Subscribe(xc => ReinitializeCultureSubscribe(xc.Item1, xc.Item2)));
+            subscriptions.Add(notificationService.CurrentCultureChanged.Subscribe(cultures => ReinitializeCultureSubscribe(cultures.Item1, cultures.Item2)));
 
             // The property is read only for its side effect at startup; the value is discarded.
             _ = DIContainer.Instance.ServiceHost.Services;
